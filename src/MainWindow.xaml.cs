@@ -37,16 +37,16 @@ namespace RadPdfViewerHyperlink
             // The list is created up front so items can be added; a null list would be left out of
             // the serialized XML.
             DocCol.Document = new List<DocumentAttribute>();
-            string docxsl = System.IO.File.ReadAllText(@"C:\Users\Fenrovel\source\repos\RadPdfViewerHyperlink\RadPdfViewerHyperlink\Document\DocumentsXslt.xslt");
+            string docxsl = System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Document", "DocumentsXslt.xslt"));
             DocumentAttribute doc1 = new DocumentAttribute();
             doc1.Name = "Click Here - PdfFile Not open";
-            doc1.FileName = @"C:\Users\Fenrovel\source\repos\RadPdfViewerHyperlink\RadPdfViewerHyperlink\Document\TestPdf.pdf";
+            doc1.FileName = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Document", "TestPdf.pdf");
 
             DocCol.Document.Add(doc1);
 
             DocumentAttribute doc2 = new DocumentAttribute();
             doc2.Name = " Click Here -  Textfile open";
-            doc2.FileName = @"C:\Users\Fenrovel\source\repos\RadPdfViewerHyperlink\RadPdfViewerHyperlink\Document\Test.txt";
+            doc2.FileName = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Document", "Test.txt");
 
 
             DocCol.Document.Add(doc2);
