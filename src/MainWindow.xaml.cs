@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Text;
 using System.Windows;
@@ -238,8 +239,21 @@ namespace RadPdfViewerHyperlink
         }
         
     }
-    public class ViewModel
+    public class ViewModel : INotifyPropertyChanged
     {
-        public Stream Source { get; set; }
+        Stream source;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        // DataContext is set before the PDF is made, so the binding learns of the stream here.
+        public Stream Source
+        {
+            get { return source; }
+            set
+            {
+                source = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Source)));
+            }
+        }
     }
 }
