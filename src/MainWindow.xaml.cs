@@ -66,7 +66,7 @@ namespace RadPdfViewerHyperlink
 
             // Order matters: serialize to XML, transform with the XSL-FO stylesheet, then render
             // the FO result to PDF bytes.
-            byte[] TransformedPDF = Trasnformpdf(docxsl, xmlDocument, xslArg);
+            byte[] TransformedPDF = TransformPdf(docxsl, xmlDocument, xslArg);
 
             // The stream wraps the whole array at position 0, which is where the viewer starts
             // reading.
@@ -129,7 +129,7 @@ namespace RadPdfViewerHyperlink
             return pdf;
         }
 
-        private byte[] Trasnformpdf(string xsltContent, XmlDocument xmlDoc, XsltArgumentList args)
+        private byte[] TransformPdf(string xsltContent, XmlDocument xmlDoc, XsltArgumentList args)
         {
             XmlDocument xmlDocument = default(XmlDocument);
             var result = default(byte[]);
@@ -155,7 +155,7 @@ namespace RadPdfViewerHyperlink
         }
         private XmlDocument Transform(IXPathNavigable xsltTemplate, XmlDocument xmlContent, XsltArgumentList xsltExtensions)
         {
-            using (var _textWriter = new MemoryStream())
+            using (var _outputStream = new MemoryStream())
             {
                 XmlWriterSettings _xmlWriterSettings = new XmlWriterSettings();
 
@@ -167,7 +167,7 @@ namespace RadPdfViewerHyperlink
                 _xmlWriterSettings.Indent = true;
 
 
-                using (var _xmlWriter = XmlWriter.Create(_textWriter, _xmlWriterSettings))
+                using (var _xmlWriter = XmlWriter.Create(_outputStream, _xmlWriterSettings))
                 {
                     XslCompiledTransform xsCompiledTransform = new XslCompiledTransform(false);
                     // Only the root element's markup is handed to the transform, so the XML
@@ -175,20 +175,20 @@ namespace RadPdfViewerHyperlink
                     // element.
                     XmlReader xmlReader = new XmlTextReader(new StringReader(xmlContent.DocumentElement.OuterXml));
 
-                    XsltSettings xlstSettings = new XsltSettings();
+                    XsltSettings xsltSettings = new XsltSettings();
                     // Lets the stylesheet contain embedded script blocks; loading fails on them
                     // without this setting.
-                    xlstSettings.EnableScript = true;
+                    xsltSettings.EnableScript = true;
 
 
                     // A null resolver means the stylesheet cannot pull in xsl:import or
                     // xsl:include files.
-                    xsCompiledTransform.Load(xsltTemplate,xlstSettings,null);
+                    xsCompiledTransform.Load(xsltTemplate,xsltSettings,null);
                     xsCompiledTransform.Transform(xmlReader, xsltExtensions, _xmlWriter);
                     _xmlWriter.Flush();
                 }
 
-                string transientResult = Encoding.UTF8.GetString(_textWriter.ToArray());
+                string transientResult = Encoding.UTF8.GetString(_outputStream.ToArray());
 
                 XmlDocument xmlDocument = new XmlDocument();
 
