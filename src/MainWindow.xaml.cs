@@ -52,17 +52,11 @@ namespace RadPdfViewerHyperlink
 
             DocCol.Document.Add(doc2);
 
-            string xmlData = null;
-            var xmlDocument = default(XmlDocument); 
-
             //Define xslt arguments
             XsltArgumentList xslArg = new XsltArgumentList();
 
             // Convert Members into an XmlDocument
-            xmlDocument = GetXmlDocument<Documents>(DocCol);
-
-            // Convert Members to xml string
-            xmlData = xmlDocument.OuterXml;
+            XmlDocument xmlDocument = GetXmlDocument<Documents>(DocCol);
 
             // Order matters: serialize to XML, transform with the XSL-FO stylesheet, then render
             // the FO result to PDF bytes.
@@ -131,27 +125,17 @@ namespace RadPdfViewerHyperlink
 
         private byte[] TransformPdf(string xsltContent, XmlDocument xmlDoc, XsltArgumentList args)
         {
-            XmlDocument xmlDocument = default(XmlDocument);
-            var result = default(byte[]);
-
-            xmlDocument = TransformToXmlDocument(xsltContent, xmlDoc, args);
+            XmlDocument xmlDocument = TransformToXmlDocument(xsltContent, xmlDoc, args);
             
-            result = MakePdf(xmlDocument);
-            
-            return result;
+            return MakePdf(xmlDocument);
 
         }
 
         private XmlDocument TransformToXmlDocument(string xsltContent, XmlDocument xmlDoc, XsltArgumentList args = null)
         {
-            var xmlDocument = default(XmlDocument);
-            IXPathNavigable xsltTemplate = default(IXPathNavigable);
+            IXPathNavigable xsltTemplate = getxslt(xsltContent);
 
-            xsltTemplate = getxslt(xsltContent);
-
-            xmlDocument = Transform(xsltTemplate, xmlDoc, args);
-
-            return xmlDocument;
+            return Transform(xsltTemplate, xmlDoc, args);
         }
         private XmlDocument Transform(IXPathNavigable xsltTemplate, XmlDocument xmlContent, XsltArgumentList xsltExtensions)
         {
